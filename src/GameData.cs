@@ -41,6 +41,11 @@ namespace  SydaTia.Game
         private long m_SpeedUpLeftTime;
         private BigInteger m_CurrentExpBigInter;
 
+        public static GameData data
+        {
+            get { return DataClassHandler<GameData>.data; }
+        }
+
         public GameData()
         {
             SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
