@@ -164,6 +164,7 @@ namespace SydaTia.Game
             {
                 var pos = GameExtensions.ScreenPosition2UIPosition(GameCamMgr.S.gameplayCamera,
                 UIMgr.S.uiRoot.uiCamera, Input.mousePosition, eventData.selectedObject.transform);
+                eventData.selectedObject.transform.position = pos;
             }
         }
 
