@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Qarth;
 using SydaTia.Game;
 using UnityEngine;
@@ -28,7 +29,10 @@ namespace SydaTia.Tests
 		public void Dispose()
 		{
 			Engine.Reset();
-			Directory.Delete(m_SaveDir, true);
+			if (Directory.Exists(m_SaveDir))
+			{
+				Directory.Delete(m_SaveDir, true);
+			}
 		}
 
 		protected static GameData Data
@@ -47,6 +51,24 @@ namespace SydaTia.Tests
 			Application.Quit();
 			Engine.Reset();
 			StartGame();
+		}
+
+		/// <summary>
+		/// Quits, changes the save as time away would, and starts again.
+		/// </summary>
+		protected void EditSave(Action<JsonNode> edit)
+		{
+			Application.Quit();
+			Engine.Reset();
+			var save = JsonNode.Parse(File.ReadAllText(DataClassHandler<GameData>.dataFilePath));
+			edit(save);
+			File.WriteAllText(DataClassHandler<GameData>.dataFilePath, save.ToJsonString());
+			StartGame();
+		}
+
+		protected static string Now(long offset)
+		{
+			return (long.Parse(GameExtensions.GetTimeStamp()) + offset).ToString();
 		}
 
 		/// <summary>

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Qarth;
 using SydaTia.Game;
 using UnityEngine;
@@ -254,12 +252,7 @@ namespace SydaTia.Tests
 			StartGame();
 			Click(BUY);
 			Drag(Cell(0), Cell(Define.GRID_SPAWN).gameObject);
-			Application.Quit();
-			Engine.Reset();
-			var save = JsonNode.Parse(File.ReadAllText(DataClassHandler<GameData>.dataFilePath));
-			save["lastPlayTimeString"] = (long.Parse(GameExtensions.GetTimeStamp()) - 100).ToString();
-			File.WriteAllText(DataClassHandler<GameData>.dataFilePath, save.ToJsonString());
-			StartGame();
+			EditSave(save => save["lastPlayTimeString"] = Now(-100));
 			Assert.True(IsOpen("OffPanel"));
 			Assert.InRange(int.Parse(Label("OffPanel/m_TxtReward")), 1000, 1010);
 			var coins = int.Parse(PlayerInfoMgr.playerCoins.ToString());
