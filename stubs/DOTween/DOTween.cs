@@ -220,9 +220,9 @@ namespace DG.Tweening
 		/// <summary>
 		/// A tween from the value that the getter gives when the tween first runs to the end value.
 		/// </summary>
-		private static Tweener To(object target, Func<Vector3> getter, Action<Vector3> setter, Func<Vector3, float, Vector3> at, float duration)
+		private static Tweener To<T>(object target, Func<T> getter, Action<T> setter, Func<T, float, T> at, float duration) where T : struct
 		{
-			Vector3? from = null;
+			T? from = null;
 			return DOTween.Add(new Tweener(target, duration, t =>
 			{
 				from = from ?? getter();
@@ -282,12 +282,12 @@ namespace DG.Tweening
 
 		public static Tweener DOFillAmount(this Image target, float end, float duration)
 		{
-			return To(target, () => new Vector3(target.fillAmount, 0), v => target.fillAmount = v.x, (from, t) => new Vector3(from.x + (end - from.x) * t, 0), duration);
+			return To(target, () => target.fillAmount, v => target.fillAmount = v, (from, t) => from + (end - from) * t, duration);
 		}
 
 		public static Tweener DOValue(this Slider target, float end, float duration)
 		{
-			return To(target, () => new Vector3(target.value, 0), v => target.value = v.x, (from, t) => new Vector3(from.x + (end - from.x) * t, 0), duration);
+			return To(target, () => target.value, v => target.value = v, (from, t) => from + (end - from) * t, duration);
 		}
 
 		/// <summary>
@@ -300,20 +300,16 @@ namespace DG.Tweening
 	}
 
 	/// <summary>
-	/// A path animation set up in the editor; here it only keeps whether it plays.
+	/// A path animation set up in the editor; there is no path here, so it does not move.
 	/// </summary>
 	public class DOTweenPath : MonoBehaviour
 	{
-		public bool isPlaying { get; private set; }
-
 		public void DORestart()
 		{
-			isPlaying = true;
 		}
 
 		public void DOPause()
 		{
-			isPlaying = false;
 		}
 	}
 }

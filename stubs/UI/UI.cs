@@ -32,7 +32,6 @@ namespace UnityEngine.Events
 		private readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
-		public void RemoveAllListeners() { m_Listeners.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

@@ -29,8 +29,6 @@ namespace UnityEngine
 		{
 			Time.unscaledDeltaTime = frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
-			Time.unscaledTime += frameTime;
-			Time.time += Time.deltaTime;
 			foreach (var behaviour in ActiveBehaviours())
 			{
 				if (!behaviour.isActiveAndEnabled)
@@ -100,7 +98,6 @@ namespace UnityEngine
 			{
 				action();
 			}
-			Time.time = Time.unscaledTime = 0;
 			Time.timeScale = 1;
 			Input.mousePosition = Vector3.zero;
 			Application.ClearQuitting();

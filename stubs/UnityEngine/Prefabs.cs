@@ -197,7 +197,7 @@ namespace UnityEngine
 					Type element = field.FieldType.IsArray ? field.FieldType.GetElementType()
 						: field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? field.FieldType.GetGenericArguments()[0]
 						: field.FieldType;
-					if (serialized && !field.IsNotSerialized && IsObjectType(element) && !element.IsAbstract)
+					if (serialized && IsObjectType(element) && !element.IsAbstract)
 					{
 						yield return field;
 					}

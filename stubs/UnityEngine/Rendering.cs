@@ -30,16 +30,12 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play(bool withChildren = true)
 		{
-			isPlaying = true;
 		}
 
 		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
 		{
-			isPlaying = false;
 		}
 	}
 }

@@ -11,15 +11,13 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 
 	public static class Input
@@ -132,7 +130,6 @@ namespace UnityEngine
 	/// </summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
 
 		public static Camera main
