@@ -16,11 +16,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				if (s_DataList == null)
-				{
-					s_DataList = TableReader.Read<T>(typeof(T).Name);
-					s_DataMap = s_DataList.ToDictionary(row => (int)typeof(T).GetField("id").GetValue(row));
-				}
+				Load();
 				return s_DataList;
 			}
 		}
@@ -35,8 +31,18 @@ namespace SydaTia.Game
 		/// </summary>
 		public static T GetData(int id)
 		{
+			Load();
 			T row;
-			return dataList != null && s_DataMap.TryGetValue(id, out row) ? row : default(T);
+			return s_DataMap.TryGetValue(id, out row) ? row : default(T);
+		}
+
+		private static void Load()
+		{
+			if (s_DataList == null)
+			{
+				s_DataList = TableReader.Read<T>(typeof(T).Name);
+				s_DataMap = s_DataList.ToDictionary(row => (int)typeof(T).GetField("id").GetValue(row));
+			}
 		}
 	}
 }

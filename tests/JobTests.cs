@@ -95,6 +95,7 @@ namespace SydaTia.Tests
 			Assert.Null(Plane(0));
 			Assert.Equal(1, Plane(1).level);
 			Assert.True(IsOpen("UnlockPlanePanel"));
+			Assert.Equal(TDLanguageTable.Get("plane_name_1"), Label("UnlockPlanePanel/m_TxtName"));
 
 			Drag(Cell(2), Cell(3).gameObject);
 			Drag(Cell(1), Cell(3).gameObject);

@@ -98,11 +98,11 @@ namespace SydaTia.Tests
 			Drag(Cell(0), Cell(Define.GRID_SPAWN).gameObject);
 			PlayerInfoMgr.AddDiamond(Define.OFF_COST_DIAMOND);
 			EditSave(save => save["lastPlayTimeString"] = Now(-6 * 3600));
-			string reward = (new BigInteger(TDPlaneTable.GetData(0).dmg) * 5 * 3600).ToString();
-			Assert.Equal(reward, Label("OffPanel/m_TxtReward").Replace(".", "").Replace("K", "0"));
+			var reward = new BigInteger(TDPlaneTable.GetData(0).dmg) * 5 * 3600;
+			Assert.Equal(reward.BigToShortString("\n", BigIntToShortHelper.ShortType.ShortLine), Label("OffPanel/m_TxtReward"));
 			var coins = PlayerInfoMgr.playerCoins;
 			Click("OffPanel/m_BtnCollect");
-			Assert.Equal((coins + new BigInteger(reward) * 3).ToString(), PlayerInfoMgr.playerCoins.ToString());
+			Assert.Equal((coins + reward * 3).ToString(), PlayerInfoMgr.playerCoins.ToString());
 			Assert.Equal(0, PlayerInfoMgr.playerDiamond);
 		}
 
@@ -224,6 +224,43 @@ namespace SydaTia.Tests
 			Assert.Equal(blobs + 2, now.Length);
 			Assert.Equal(2, now.Count(b => b.transform.localScale.x == TDEnermyTable.GetData(2).size) - 2);
 			Assert.Equal((coins + hp).ToString(), PlayerInfoMgr.playerCoins.ToString());
+		}
+
+		[Fact]
+		public void EachWheelRewardGivesItsAmount()
+		{
+			StartGame();
+			MergeMgr.S.AddNewPlane(0, -1, GridType.Shoot);
+			foreach (var row in TDWheelTable.dataList)
+			{
+				var coins = PlayerInfoMgr.playerCoins;
+				int diamonds = PlayerInfoMgr.playerDiamond;
+				int planes = Data.gridInfo.Count;
+				long speedUp = Data.GetSpeedUpLeftTime();
+				int spins = Data.wheelDailyCount;
+				var handler = GameExtensions.CreateHandler<IBaseHandler>(row.handler);
+				handler.handler(row.amount);
+				switch (handler)
+				{
+					case RewardHandler _:
+						Assert.Equal((coins + MergeMgr.S.GetDmg() * row.amount).ToString(), PlayerInfoMgr.playerCoins.ToString());
+						break;
+					case DiamondHandler _:
+						Assert.Equal(diamonds + row.amount, PlayerInfoMgr.playerDiamond);
+						break;
+					case PlaneHandler _:
+						Assert.Equal(planes + row.amount, Data.gridInfo.Count);
+						break;
+					case SpeedUpHandler _:
+						Assert.InRange(Data.GetSpeedUpLeftTime() - speedUp, Define.SPEED_UP_TIME - 2, Define.SPEED_UP_TIME);
+						break;
+					default:
+						Assert.Equal("x" + row.amount, Label("RewardPanel/m_TxtAmount"));
+						Click("RewardPanel/m_BtnCollect");
+						Assert.Equal(spins + row.amount, Data.wheelDailyCount);
+						break;
+				}
+			}
 		}
 
 		[Fact]
