@@ -77,6 +77,20 @@ namespace Qarth
 			return rows;
 		}
 
+		private class Pair
+		{
+			public string id;
+			public string value;
+		}
+
+		/// <summary>
+		/// A two-column table of ids and values.
+		/// </summary>
+		public static Dictionary<string, string> ReadPairs(string tableName)
+		{
+			return Read<Pair>(tableName).ToDictionary(p => p.id, p => p.value);
+		}
+
 		private static object Convert(string cell, Type type)
 		{
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
@@ -94,12 +108,6 @@ namespace Qarth
 
 	public static class TDLanguageTable
 	{
-		private class Row
-		{
-			public string id;
-			public string text;
-		}
-
 		private static Dictionary<string, string> s_Texts;
 
 		/// <summary>
@@ -107,7 +115,7 @@ namespace Qarth
 		/// </summary>
 		public static string Get(string key)
 		{
-			s_Texts = s_Texts ?? TableReader.Read<Row>("TDLanguage").ToDictionary(r => r.id, r => r.text.Replace("\\n", "\n"));
+			s_Texts = s_Texts ?? TableReader.ReadPairs("TDLanguage");
 			return key != null && s_Texts.TryGetValue(key, out string text) ? text : key;
 		}
 	}
@@ -119,17 +127,11 @@ namespace Qarth
 
 	public static class TDConstTable
 	{
-		private class Row
-		{
-			public string id;
-			public string value;
-		}
-
 		private static Dictionary<string, string> s_Values;
 
 		public static string QueryString(string key, string defaultValue)
 		{
-			s_Values = s_Values ?? TableReader.Read<Row>("TDConst").ToDictionary(r => r.id, r => r.value);
+			s_Values = s_Values ?? TableReader.ReadPairs("TDConst");
 			return s_Values.TryGetValue(key, out string value) ? value : defaultValue;
 		}
 	}

@@ -44,7 +44,7 @@ namespace UnityEngine
 		private static List<Collider2D> Active()
 		{
 			return GameObject.s_All.Where(go => go.activeInHierarchy)
-				.SelectMany(go => go.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
+				.SelectMany(go => go.GetComponents<Collider2D>()).ToList();
 		}
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
@@ -114,10 +114,7 @@ namespace UnityEngine
 				}
 				foreach (var behaviour in self.gameObject.GetComponents<MonoBehaviour>())
 				{
-					if (behaviour.enabled)
-					{
-						behaviour.Message(message, other);
-					}
+					behaviour.Message(message, other);
 				}
 			}
 		}
