@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.UI and UnityEngine.Events: the controls keep their state and call their
-// listeners; a click reaches a Button or Toggle through IPointerClickHandler, as the event
-// system would send it.
+// Stand-in for UnityEngine.UI, UnityEngine.Events, the pointer and drag interfaces of
+// UnityEngine.EventSystems, and TextMeshPro (TMPro): the controls keep their state and call their
+// listeners; a click reaches a Button or Toggle through IPointerClickHandler, as the event system
+// would send it.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
