@@ -106,13 +106,19 @@ namespace UnityEngine
 			return go;
 		}
 
+		private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+
 		private static Type FindType(string typeName)
 		{
-			var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-				.FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
-			if (type == null)
+			if (!s_Types.TryGetValue(typeName, out Type type))
 			{
-				throw new ArgumentException("No component type " + typeName);
+				type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+					.FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+				if (type == null)
+				{
+					throw new ArgumentException("No component type " + typeName);
+				}
+				s_Types[typeName] = type;
 			}
 			return type;
 		}
