@@ -71,7 +71,6 @@ namespace UnityEngine
 		private static GameObject Build(Node root)
 		{
 			var go = Create(root, null);
-			go.m_Factory = () => Build(root);
 			Bind(go, root);
 			go.SetActive(root.Active);
 			return go;
@@ -80,6 +79,7 @@ namespace UnityEngine
 		private static GameObject Create(Node node, Transform parent)
 		{
 			var go = new GameObject(node.Name, true);
+			go.m_Factory = () => Build(node);
 			if (parent == null)
 			{
 				go.SetActive(false);
@@ -88,7 +88,6 @@ namespace UnityEngine
 			{
 				go.transform.SetParent(parent, false);
 				go.SetActive(node.Active);
-				go.m_Factory = () => Build(node);
 			}
 			if (node.Tag != null)
 			{
