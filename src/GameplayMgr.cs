@@ -46,9 +46,9 @@ namespace SydaTia.Game
 			}
 
 			TowerMgr.S.Init();
+			TimerControllMgr.S.StartTimeCheck();
 			UIMgr.S.OpenPanel(UIID.GamingPanel);
 			SpawnMgr.S.Init();
-			TimerControllMgr.S.StartTimeCheck();
 
 			if (!GuideMgr.S.IsGuideFinish(1))
 			{

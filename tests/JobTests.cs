@@ -41,30 +41,38 @@ namespace SydaTia.Tests
 			Assert.True(blob.transform.position.y < y);
 
 			Click(BUY);
+			Click(BUY);
 			Restart();
-			Assert.Equal("900", Label("GamingPanel/m_TxtCoin"));
-			Assert.Equal(0, Plane(0).level);
+			Assert.Equal("893", Label("GamingPanel/m_TxtCoin"));
+			Assert.Equal(0, Plane(1).level);
 		}
 
 		[Fact]
 		public void BuyingAPlaneSpendsCoinsRaisesThePriceAndStopsWhenTheGridIsFull()
 		{
 			StartGame();
+			var button = Node("GamingPanel/m_BtnBuyPlane").GetComponent<UpgradeButton>();
+			// The first buy is the free ad buy that is there from the start.
+			Assert.Equal(ButtonState.Ad, button.ButtonState);
 			Click(BUY);
-			Assert.Equal("900", Label("GamingPanel/m_TxtCoin"));
+			Assert.Equal("1000", Label("GamingPanel/m_TxtCoin"));
 			Assert.Equal(0, Plane(0).level);
+			Assert.True(GuideMgr.S.IsGuideFinish(1));
+			Assert.Equal(ButtonState.CostCoin, button.ButtonState);
 			Assert.Equal("107", Label("GamingPanel/m_BtnBuyPlane/m_TxtPrice"));
+			Click(BUY);
+			Assert.Equal("893", Label("GamingPanel/m_TxtCoin"));
 
-			for (int i = 1; i < 7; i++)
+			for (int i = 2; i < 8; i++)
 			{
 				Click(BUY);
 			}
-			Assert.Equal("136", PlayerInfoMgr.playerCoins.ToString());
+			Assert.Equal("76", PlayerInfoMgr.playerCoins.ToString());
 			Assert.False(Interactable(BUY));
 
 			PlayerInfoMgr.AddCoins(100000);
 			Assert.True(Interactable(BUY));
-			for (int i = 7; i < Define.GRID_SPAWN; i++)
+			for (int i = 8; i < Define.GRID_SPAWN; i++)
 			{
 				Click(BUY);
 			}
@@ -72,6 +80,9 @@ namespace SydaTia.Tests
 			// The button state follows the coin events, as coins come in during play.
 			PlayerInfoMgr.AddCoins(1);
 			Assert.False(Interactable(BUY));
+
+			Engine.Run(60);
+			Assert.Equal(ButtonState.Ad, button.ButtonState);
 		}
 
 		[Fact]
