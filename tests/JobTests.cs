@@ -59,6 +59,8 @@ namespace SydaTia.Tests
 			Assert.Equal(0, Plane(0).level);
 			Assert.True(GuideMgr.S.IsGuideFinish(1));
 			Assert.Equal(ButtonState.CostCoin, button.ButtonState);
+			Assert.True(button.togCostCoin.isOn);
+			Assert.False(button.togAd.isOn);
 			Assert.Equal("107", Label("GamingPanel/m_BtnBuyPlane/m_TxtPrice"));
 			Click(BUY);
 			Assert.Equal("893", Label("GamingPanel/m_TxtCoin"));
@@ -216,13 +218,17 @@ namespace SydaTia.Tests
 			planes[0].GetComponentInChildren<UpgradeButton>().btnAction.OnPointerClick(new PointerEventData());
 			Assert.Equal(0, Plane(0).level);
 
-			Click("ShopPanel/m_TogglePlane");
+			Click("ShopPanel/Tabs/m_ToggleSpecial");
+			Assert.False(Node("ShopPanel/m_PlaneItemListView").activeSelf);
 			var specials = Node("ShopPanel/m_SpecialItemListView").GetComponentsInChildren<SpecialShopPrefab>();
 			Assert.Equal(3, specials.Length);
 			var strength = specials[(int)ShopSpecialType.strengh].GetComponentInChildren<UpgradeButton>();
 			strength.btnAction.OnPointerClick(new PointerEventData());
 			Assert.Equal(1 + TDVipTable.GetData(1).aTK_Percent, TowerMgr.S.PowerRate, 3);
 			Assert.Equal("Lv.1", specials[(int)ShopSpecialType.strengh].transform.Find("m_TxtLevel").GetComponent<Text>().text);
+			Click("ShopPanel/Tabs/m_TogglePlane");
+			Assert.True(Node("ShopPanel/m_PlaneItemListView").activeSelf);
+			Assert.False(Node("ShopPanel/m_SpecialItemListView").activeSelf);
 		}
 
 		[Fact]
@@ -405,8 +411,11 @@ namespace SydaTia.Tests
 		{
 			StartGame();
 			var store = (IAPPanel)UIMgr.S.OpenPanel(UIID.IAPPanel);
-			store.ChangeToggle(1);
-			Assert.True(Node("IAPPanel/m_Toggles/Member").GetComponent<Toggle>().isOn);
+			store.ChangeToggle(0);
+			store.ChangeToggle(2);
+			Assert.False(Node("IAPPanel/m_Toggles/Gem").GetComponent<Toggle>().isOn);
+			Click("IAPPanel/m_Toggles/Pro");
+			Assert.True(Node("IAPPanel/m_Toggles/Pro").GetComponent<Toggle>().isOn);
 			Click("IAPPanel/m_BtnCloseUI");
 			Assert.False(IsOpen("IAPPanel"));
 		}

@@ -182,7 +182,7 @@ namespace SydaTia.Tests
 			StartGame();
 			PlayerInfoMgr.AddCoins(new BigInteger(TDVipTable.dataList.Sum(v => long.Parse(v.aTK_Cost))));
 			Click("GamingPanel/m_BtnShop");
-			Click("ShopPanel/m_TogglePlane");
+			Click("ShopPanel/Tabs/m_ToggleSpecial");
 			var strength = Node("ShopPanel/m_SpecialItemListView").GetComponentsInChildren<SpecialShopPrefab>()[(int)ShopSpecialType.strengh];
 			var button = strength.GetComponentInChildren<UpgradeButton>();
 			Assert.Null(button.togAd);
@@ -293,7 +293,7 @@ namespace SydaTia.Tests
 			Click("SignPanel/m_BtnGetNormal");
 			PlayerInfoMgr.AddCoins(100000);
 			Click("GamingPanel/m_BtnShop");
-			Click("ShopPanel/m_TogglePlane");
+			Click("ShopPanel/Tabs/m_ToggleSpecial");
 			Node("ShopPanel/m_SpecialItemListView").GetComponentsInChildren<UpgradeButton>()[(int)ShopSpecialType.strengh].btnAction.OnPointerClick(new PointerEventData());
 			Data.AddSpeedUpTime();
 			string speedUp = Data.speedUpTimeStamp;

@@ -111,9 +111,21 @@ namespace UnityEngine.UI
 				if (m_IsOn != value)
 				{
 					m_IsOn = value;
+					if (value && group != null)
+					{
+						group.NotifyToggleOn(this);
+					}
 					onValueChanged.Invoke(value);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The ToggleGroup on the parent, where the layout puts the toggle in one.
+		/// </summary>
+		private ToggleGroup group
+		{
+			get { return transform.parent == null ? null : transform.parent.GetComponent<ToggleGroup>(); }
 		}
 
 		internal override void OnAdded()
@@ -128,9 +140,27 @@ namespace UnityEngine.UI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (isActiveAndEnabled && interactable)
+			if (isActiveAndEnabled && interactable && !(isOn && group != null))
 			{
 				isOn = !isOn;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Groups the toggles that are its children: one turning on turns the others off.
+	/// </summary>
+	public class ToggleGroup : Behaviour
+	{
+		internal void NotifyToggleOn(Toggle toggle)
+		{
+			for (int i = 0; i < transform.childCount; i++)
+			{
+				var other = transform.GetChild(i).GetComponent<Toggle>();
+				if (other != null && other != toggle)
+				{
+					other.isOn = false;
+				}
 			}
 		}
 	}
