@@ -187,6 +187,7 @@ namespace  SydaTia.Game
         {
             signData.ResetDataDirty();
             InitWithEmptyData();
+            OnDataLoadFinish();
         }
 
         public void AddGoldCount(BigInteger count)

@@ -45,6 +45,10 @@ namespace SydaTia.Tests
 			Restart();
 			Assert.Equal("893", Label("GamingPanel/m_TxtCoin"));
 			Assert.Equal(0, Plane(1).level);
+
+			Data.ResetData();
+			PlayerInfoMgr.AddCoins(1);
+			Assert.Equal("1001", PlayerInfoMgr.playerCoins.ToString());
 		}
 
 		[Fact]
