@@ -21,6 +21,11 @@ namespace SydaTia.Game
 			for (int i = 0; i < m_UpgradeInfoList.Count; i++)
 			{
 				m_UpgradeInfoList[i].Init(false);
+				if (m_UpgradeInfoList[i].GetData() == null)
+				{
+					m_UpgradeInfoList.RemoveAt(i--);
+					continue;
+				}
 				m_UpgradeHandlerMap.Add(m_UpgradeInfoList[i].GetData().key, m_UpgradeInfoList[i].GetHandler());
 			}
 		}

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using Qarth;
 using SydaTia.Game;
 using UnityEngine;
@@ -215,6 +216,8 @@ namespace SydaTia.Tests
 		public void TheShopListsPlanesAndSpecialItems()
 		{
 			StartGame();
+			// An item that the table no longer holds is left out.
+			EditSave(save => save["lstShopInfo"].AsArray().Add(JsonNode.Parse("{\"m_ItemID\": 999}")));
 			PlayerInfoMgr.AddCoins(100000);
 			Click("GamingPanel/m_BtnShop");
 			var planes = Node("ShopPanel/m_PlaneItemListView").GetComponentsInChildren<PlaneShopPrefab>();
