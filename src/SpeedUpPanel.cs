@@ -27,10 +27,9 @@ namespace SydaTia.Game
         /// </summary>
         void ClickGetSpeed(bool isFree = false)
         {
-            DataClassHandler<GameData>.data.AddSpeedUpTime();
-            if (!isFree)
+            if (isFree || PlayerInfoMgr.AddDiamond(-10))
             {
-                PlayerInfoMgr.AddDiamond(-10);
+                DataClassHandler<GameData>.data.AddSpeedUpTime();
             }
         }
 

@@ -242,8 +242,10 @@ namespace SydaTia.Tests
 		public void SpeedUpForDiamondsOrAnAdUntilNearTheCap()
 		{
 			StartGame();
-			PlayerInfoMgr.AddDiamond(20);
 			Click("GamingPanel/m_BtnSpeedUp");
+			Click("SpeedUpPanel/m_BtnCost");
+			Assert.Equal(0, Data.GetSpeedUpLeftTime());
+			PlayerInfoMgr.AddDiamond(20);
 			Click("SpeedUpPanel/m_BtnCost");
 			Assert.Equal(10, PlayerInfoMgr.playerDiamond);
 			Assert.InRange(Data.GetSpeedUpLeftTime(), 148, 150);
