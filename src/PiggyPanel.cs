@@ -31,9 +31,11 @@ namespace SydaTia.Game
         /// </summary>
         void CollectReward()
         {
-            PlayerInfoMgr.AddDiamond(-m_Cost);
-            PlayerInfoMgr.AddCoins(m_Reward);
-            PlayerInfoMgr.AddPiggyCoins(-PlayerInfoMgr.playerPiggyCoins);
+            if (PlayerInfoMgr.AddDiamond(-m_Cost))
+            {
+                PlayerInfoMgr.AddCoins(m_Reward);
+                PlayerInfoMgr.AddPiggyCoins(-PlayerInfoMgr.playerPiggyCoins);
+            }
         }
 
         protected override void OnPanelOpen(params object[] args)
@@ -61,8 +63,9 @@ namespace SydaTia.Game
             m_ImgFill.fillAmount = m_FillPercent;
             m_TxtReward.text = m_Reward.BigToShortString("\n", BigIntToShortHelper.ShortType.ShortLine);
             m_TxtCost.text = m_Cost.ToString();
-            // Collect is enabled only while the player can afford the current grade's cost.
-            m_BtnCollect.interactable = PlayerInfoMgr.playerDiamond >= m_Cost;
+            // Collect is enabled only while there is a reward and the player can afford the current
+            // grade's cost.
+            m_BtnCollect.interactable = m_Reward > 0 && PlayerInfoMgr.playerDiamond >= m_Cost;
         }
 
         protected override void OnPanelHideComplete()

@@ -263,14 +263,18 @@ namespace SydaTia.Tests
 		{
 			StartGame();
 			PlayerInfoMgr.AddPiggyCoins(1000);
-			PlayerInfoMgr.AddDiamond(TDGradeTable.GetData(0).piggyCost);
+			int cost = TDGradeTable.GetData(0).piggyCost;
+			PlayerInfoMgr.AddDiamond(2 * cost);
 			Click("GamingPanel/m_BtnPiggy");
 			Assert.Equal("1000", Label("PiggyPanel/m_TxtReward"));
 			Assert.Equal(0.5f, Node("PiggyPanel/m_ImgFill").GetComponent<Image>().fillAmount);
 			Click("PiggyPanel/m_BtnCollect");
 			Assert.Equal("2000", PlayerInfoMgr.playerCoins.ToString());
 			Assert.Equal("0", PlayerInfoMgr.playerPiggyCoins.ToString());
-			Assert.Equal(0, PlayerInfoMgr.playerDiamond);
+			Assert.Equal(cost, PlayerInfoMgr.playerDiamond);
+			// An empty piggy bank is not collected again.
+			Click("PiggyPanel/m_BtnCollect");
+			Assert.Equal(cost, PlayerInfoMgr.playerDiamond);
 		}
 
 		[Fact]
