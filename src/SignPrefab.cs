@@ -29,6 +29,11 @@ namespace SydaTia.Game
             GetSignReward(0);
         }
 
+        void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.GetSignReward, GetSignReward);
+        }
+
         void GetSignReward(int key, params object[] para)
         {
             int signId = DataClassHandler<GameData>.data.signData.signId;
