@@ -181,7 +181,7 @@ namespace SydaTia.Game
 			OnCoinsAdd(0);
 			OnDiamondAdd(0);
 			// Empty parameters leave the auto-merge button and fill as they are.
-			AutoMerge(0, 0);
+			AutoMerge(0);
 			UpdatePlaneBuyLevel(0);
 		}
 
