@@ -27,7 +27,7 @@ namespace SydaTia.Game
 
 		protected override void CalculatePrice()
 		{
-			var fraction = GameExtensions.dicimalToFraction(Mathf.Pow(float.Parse(m_Info.GetData().priceRate), m_Info.GetItemLevel()));
+			var fraction = GameExtensions.dicimalToFraction(Mathf.Pow(float.Parse(m_Info.GetData().priceRate, System.Globalization.CultureInfo.InvariantCulture), m_Info.GetItemLevel()));
 			var globalFraction = GameExtensions.dicimalToFraction(TSingleton<TowerMgr>.S.PriceRate);
 			m_Price = new BigInteger(m_Info.GetData().initPrice) * int.Parse(fraction[0]) / int.Parse(fraction[1]) * int.Parse(globalFraction[0]) / int.Parse(globalFraction[1]) + "";
 		}

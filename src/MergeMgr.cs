@@ -282,7 +282,7 @@ namespace SydaTia.Game
             {
                 // fightValue is parsed as float, then truncated to long. For example, "12.7" adds
                 // 12.
-                sum += new BigInteger((long)float.Parse(GameData.data.GetPlaneHandlerByLevel(lstInfo[i].level).data.fightValue));
+                sum += new BigInteger((long)float.Parse(GameData.data.GetPlaneHandlerByLevel(lstInfo[i].level).data.fightValue, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             return sum;
