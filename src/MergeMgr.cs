@@ -129,9 +129,10 @@ namespace SydaTia.Game
         //合并
         public bool Merge(GridItem move, GridItem target)
         {
-            // An empty side, different levels or dropping on the same cell all fall back to a
-            // swap.
-            if (move.Info == null || target.Info == null || move.Info.level != target.Info.level || move == target)
+            // An empty side, different levels, the top level or dropping on the same cell all fall
+            // back to a swap.
+            if (move.Info == null || target.Info == null || move.Info.level != target.Info.level || move == target
+                || GameData.data.GetPlaneHandlerByLevel(move.Info.level + 1) == null)
             {
                 SwitchPlane(move, target);
                 return false;
@@ -229,8 +230,9 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Returns two same-level planes from unboxed, unlocked, non-Shoot cells, or null. The
-        /// level picked follows dictionary enumeration order, not the lowest level.
+        /// Returns two same-level planes below the top level from unboxed, unlocked, non-Shoot
+        /// cells, or null. The level picked follows dictionary enumeration order, not the lowest
+        /// level.
         /// </summary>
         List<GridItem> GetSameGridItem()
         {
@@ -243,7 +245,8 @@ namespace SydaTia.Game
                     continue;
                 }
 
-                if (m_DicAllGridItem[lstInfo[i].id].IsBox || m_DicAllGridItem[lstInfo[i].id].IsLock)
+                if (m_DicAllGridItem[lstInfo[i].id].IsBox || m_DicAllGridItem[lstInfo[i].id].IsLock
+                    || GameData.data.GetPlaneHandlerByLevel(lstInfo[i].level + 1) == null)
                 {
                     continue;
                 }

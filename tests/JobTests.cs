@@ -124,6 +124,15 @@ namespace SydaTia.Tests
 			Drag(Cell(3), Cell(Define.GRID_SPAWN).gameObject);
 			Assert.Null(Plane(3));
 			Assert.Equal(2, Plane(Define.GRID_SPAWN).level);
+
+			// Two planes of the top level swap.
+			int top = TDPlaneTable.count - 1;
+			MergeMgr.S.AddNewPlane(top, 0);
+			MergeMgr.S.AddNewPlane(top, 1);
+			Engine.Run(1);
+			Drag(Cell(0), Cell(1).gameObject);
+			Assert.Equal(top, Plane(0).level);
+			Assert.Equal(top, Plane(1).level);
 		}
 
 		[Fact]
@@ -326,6 +335,13 @@ namespace SydaTia.Tests
 			Engine.Run(2);
 			Assert.Equal(1, PlaneCount());
 			Assert.Equal(1, Plane(1).level);
+			// A pair of the top level is passed over.
+			MergeMgr.S.AddNewPlane(TDPlaneTable.count - 1);
+			MergeMgr.S.AddNewPlane(TDPlaneTable.count - 1);
+			var low = MergeMgr.S.AddNewPlane(0);
+			MergeMgr.S.AddNewPlane(0);
+			Engine.Run(2);
+			Assert.DoesNotContain(low, Data.gridInfo);
 			Assert.False(Interactable("GamingPanel/m_BtnAutoMerge"));
 			Engine.Run(180);
 			Assert.True(Interactable("GamingPanel/m_BtnAutoMerge"));
