@@ -24,7 +24,7 @@ namespace SydaTia.Game
             });
             m_BtnCancel.onClick.AddListener(() =>
             {
-                m_GridItem.SetPrefab(m_GridItem.PlanlPrefab);
+                m_GridItem.SetPrefab(m_GridItem.PlanePrefab);
                 HideSelfWithAnim();
             });
         }

@@ -15,7 +15,7 @@ namespace SydaTia.Game
         private GridType m_Type;
 
         private int m_Id;
-        private PlanePrefab m_PanelPrefab;
+        private PlanePrefab m_PlanePrefab;
         private bool m_IsLock;
         private bool m_IsBox;
 
@@ -39,15 +39,15 @@ namespace SydaTia.Game
         {
             get
             {
-                if (m_PanelPrefab == null)
+                if (m_PlanePrefab == null)
                     return null;
-                return m_PanelPrefab.Info;
+                return m_PlanePrefab.Info;
             }
         }
 
-        public PlanePrefab PlanlPrefab
+        public PlanePrefab PlanePrefab
         {
-            get { return m_PanelPrefab; }
+            get { return m_PlanePrefab; }
         }
 
         public int Id
@@ -88,32 +88,32 @@ namespace SydaTia.Game
             
 			if (prefab == null)
 			{
-				m_PanelPrefab = null;
+				m_PlanePrefab = null;
 				return;
 			}
             
-			m_PanelPrefab = prefab;
+			m_PlanePrefab = prefab;
 			
-			m_PanelPrefab.Info.SetGrid(m_Id, (int)m_Type);
+			m_PlanePrefab.Info.SetGrid(m_Id, (int)m_Type);
             
-			m_PanelPrefab.transform.parent = transform;
-			m_PanelPrefab.transform.localEulerAngles = Vector3.zero;
-			m_PanelPrefab.transform.localScale = Vector3.zero;
+			m_PlanePrefab.transform.parent = transform;
+			m_PlanePrefab.transform.localEulerAngles = Vector3.zero;
+			m_PlanePrefab.transform.localScale = Vector3.zero;
 
 			if (isBox)
 			{
-				m_PanelPrefab.transform.localScale = Vector3.one;
+				m_PlanePrefab.transform.localScale = Vector3.one;
 				// A box drops in from far above the slot, while a plane grows from zero scale.
-				m_PanelPrefab.transform.localPosition = new Vector3(0, 2000, 0);
-				m_PanelPrefab.transform.DOLocalMoveY(0, 0.4f).OnComplete(() =>
+				m_PlanePrefab.transform.localPosition = new Vector3(0, 2000, 0);
+				m_PlanePrefab.transform.DOLocalMoveY(0, 0.4f).OnComplete(() =>
 				{
 					m_IsLock = false;
 				});
 			}
 			else
 			{
-				m_PanelPrefab.transform.localPosition = Vector3.zero;
-				m_PanelPrefab.transform.DOScale(Vector3.one, 0.3f).OnComplete(() =>
+				m_PlanePrefab.transform.localPosition = Vector3.zero;
+				m_PlanePrefab.transform.DOScale(Vector3.one, 0.3f).OnComplete(() =>
 				{
 					m_IsLock = false;
 				});
@@ -127,9 +127,9 @@ namespace SydaTia.Game
         {
 			if (info != null)
             {
-				m_PanelPrefab = MergeMgr.S.GetNewPrefab();
-				m_PanelPrefab.SetData(info, isBox);
-		        SetPrefab(m_PanelPrefab, isBox);
+				m_PlanePrefab = MergeMgr.S.GetNewPrefab();
+				m_PlanePrefab.SetData(info, isBox);
+		        SetPrefab(m_PlanePrefab, isBox);
                 
                 MergeMgr.S.RemoveEmptyGrid(this);
             }

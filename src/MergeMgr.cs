@@ -144,12 +144,12 @@ namespace SydaTia.Game
 
             // Move onto the target, then a shake of 60 local units each way. The yoyo runs 0.15s
             // out and 0.15s back.
-            move.PlanlPrefab.transform.DOMove(target.PlanlPrefab.transform.position, 0.1f).OnComplete(() =>
+            move.PlanePrefab.transform.DOMove(target.PlanePrefab.transform.position, 0.1f).OnComplete(() =>
             {
                 var seq = DOTween.Sequence();
-                seq.Append(move.PlanlPrefab.transform.DOMove(target.PlanlPrefab.transform.position, 0.1f));
-                seq.Join(target.PlanlPrefab.transform.DOLocalMove(target.PlanlPrefab.transform.localPosition + new Vector3(60, 0, 0), 0.15f).SetLoops(2, LoopType.Yoyo));
-                seq.Join(move.PlanlPrefab.transform.DOLocalMove(move.PlanlPrefab.transform.localPosition + new Vector3(-60, 0, 0), 0.15f).SetLoops(2, LoopType.Yoyo));
+                seq.Append(move.PlanePrefab.transform.DOMove(target.PlanePrefab.transform.position, 0.1f));
+                seq.Join(target.PlanePrefab.transform.DOLocalMove(target.PlanePrefab.transform.localPosition + new Vector3(60, 0, 0), 0.15f).SetLoops(2, LoopType.Yoyo));
+                seq.Join(move.PlanePrefab.transform.DOLocalMove(move.PlanePrefab.transform.localPosition + new Vector3(-60, 0, 0), 0.15f).SetLoops(2, LoopType.Yoyo));
                 seq.OnComplete(() =>
                 {
                     // Level and type are read before the cells are cleared. For example, two level
@@ -158,8 +158,8 @@ namespace SydaTia.Game
                     GridType tmp_type = target.GridType;
                     GameData.data.RemoveGridInfo(move.Info);
                     GameData.data.RemoveGridInfo(target.Info);
-                    RecylePrefab(move.PlanlPrefab);
-                    RecylePrefab(target.PlanlPrefab);
+                    RecylePrefab(move.PlanePrefab);
+                    RecylePrefab(target.PlanePrefab);
                     move.SetPrefab(null);
                     target.SetPrefab(null);
                     // Both cells must be back in the empty list before AddNewPlane can find
@@ -176,7 +176,7 @@ namespace SydaTia.Game
         //删除
         public void DeletePlane(GridItem move)
         {
-            RecylePrefab(move.PlanlPrefab);
+            RecylePrefab(move.PlanePrefab);
             GameData.data.RemoveGridInfo(move.Info);
             move.SetPrefab(null);
             AddEmptyGrid(move);
@@ -188,15 +188,15 @@ namespace SydaTia.Game
             // A box cannot be swapped, so the moved plane snaps back to its own cell.
             if (target.IsBox)
             {
-                move.SetPrefab(move.PlanlPrefab);
+                move.SetPrefab(move.PlanePrefab);
                 return;
             }
-            var tmpPrefab = target.PlanlPrefab;
-            target.SetPrefab(move.PlanlPrefab);
+            var tmpPrefab = target.PlanePrefab;
+            target.SetPrefab(move.PlanePrefab);
             move.SetPrefab(tmpPrefab);
             RemoveEmptyGrid(target);
             // If the target was empty, the source cell is now empty and goes back into the list.
-            if (move.PlanlPrefab == null)
+            if (move.PlanePrefab == null)
             {
                 AddEmptyGrid(move);
             }

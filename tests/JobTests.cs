@@ -104,10 +104,10 @@ namespace SydaTia.Tests
 			Cell(0).OnBeginDrag(eventData);
 			Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
 			Cell(0).OnDrag(eventData);
-			Assert.Equal(Vector3.zero, Cell(0).PlanlPrefab.transform.position);
+			Assert.Equal(Vector3.zero, Cell(0).PlanePrefab.transform.position);
 			Cell(0).OnEndDrag(eventData);
 			Engine.Run(1);
-			Assert.Equal(Cell(0).transform.position, Cell(0).PlanlPrefab.transform.position);
+			Assert.Equal(Cell(0).transform.position, Cell(0).PlanePrefab.transform.position);
 
 			Drag(Cell(0), Cell(1).gameObject);
 			Assert.Null(Plane(0));
@@ -145,7 +145,7 @@ namespace SydaTia.Tests
 			Assert.True(IsOpen("DeletePanel"));
 			Click("DeletePanel/m_BtnCancel");
 			Assert.Equal(0, Plane(0).level);
-			Assert.Equal(Cell(0).transform.position, Cell(0).PlanlPrefab.transform.position);
+			Assert.Equal(Cell(0).transform.position, Cell(0).PlanePrefab.transform.position);
 
 			Drag(Cell(1), Node("GamingPanel/DeletePlane"));
 			Click("DeletePanel/m_BtnConfirm");
