@@ -57,7 +57,7 @@ namespace SydaTia.Game
 			}
 		}
 
-		public override bool CheckBtnAvailiable()
+		public override bool CheckBtnAvailable()
 		{
 			return m_Info.GetItemLevel() < TDVipTable.count;
 		}

@@ -27,8 +27,8 @@ namespace SydaTia.Game
 
 		protected override void CalculatePrice()
 		{
-			var fraction = GameExtensions.dicimalToFraction(Mathf.Pow(float.Parse(m_Info.GetData().priceRate, System.Globalization.CultureInfo.InvariantCulture), m_Info.GetItemLevel()));
-			var globalFraction = GameExtensions.dicimalToFraction(TSingleton<TowerMgr>.S.PriceRate);
+			var fraction = GameExtensions.decimalToFraction(Mathf.Pow(float.Parse(m_Info.GetData().priceRate, System.Globalization.CultureInfo.InvariantCulture), m_Info.GetItemLevel()));
+			var globalFraction = GameExtensions.decimalToFraction(TSingleton<TowerMgr>.S.PriceRate);
 			m_Price = new BigInteger(m_Info.GetData().initPrice) * int.Parse(fraction[0]) / int.Parse(fraction[1]) * int.Parse(globalFraction[0]) / int.Parse(globalFraction[1]) + "";
 		}
 
@@ -42,12 +42,12 @@ namespace SydaTia.Game
 
 		void CalFreeLevelUp(GridInfo info)
 		{
-			if (!TSingleton<TimerControllMgr>.S.FreeLevelUpAvaliable)
+			if (!TSingleton<TimerControllMgr>.S.FreeLevelUpAvailable)
 			{
 				return;
 			}
 
-			TSingleton<TimerControllMgr>.S.FreeLevelUpAvaliable = false;
+			TSingleton<TimerControllMgr>.S.FreeLevelUpAvailable = false;
 
 			// The chance depends on how far the new turret is below the best level reached, and
 			// gaps past the table use the last row.
@@ -64,7 +64,7 @@ namespace SydaTia.Game
 			}
 		}
 
-		public override bool CheckBtnAvailiable()
+		public override bool CheckBtnAvailable()
 		{
 			return TSingleton<MergeMgr>.S.CheckGridEnough();
 		}

@@ -8,7 +8,7 @@ namespace SydaTia.Game
         public SpriteRenderer sprite;
         public TrailRenderer trail;
         private EnermyBase m_EnermyBase;
-        private Vector3 m_Directoion;
+        private Vector3 m_Direction;
         private Vector3 m_From = Vector3.zero;
 
         private BigInteger m_Damage = 0;

@@ -34,7 +34,7 @@ namespace SydaTia.Game
                 case ButtonState.CostCoin:
                     // The coin state needs both enough coins and the handler's own availability
                     // check; the diamond state checks only the balance against starPrice.
-                    button.btnAction.interactable = PlayerInfoMgr.playerCoins >= handler.Price && handler.CheckBtnAvailiable();
+                    button.btnAction.interactable = PlayerInfoMgr.playerCoins >= handler.Price && handler.CheckBtnAvailable();
                     if (button.togCostCoin != null)
                     {
                         button.togCostCoin.isOn = true;

@@ -13,7 +13,7 @@ namespace  SydaTia.Game
         public const int GIFT_REWARD = 10000;
         public const string LOTTERY_GUIDE = "ps_lottery_guide";
         public const int ITEM_REFRESH_INTERVAL_TIME = 8;
-        public const string SINGLR_TABLE = "SingleTable";
+        public const string SINGLE_TABLE = "SingleTable";
 
 
         public const string AD_PLACEMENT_REWARD = "MainReward";
@@ -27,18 +27,18 @@ namespace  SydaTia.Game
         public const int GRID_SPAWN = 10;
         public const int GRID_SHOOT = 5;
         /// <summary>
-        /// OFFECT_POS and ENERMY_SIZE both hold four entries, as does ENERMY_COUNT, so code that
+        /// OFFSET_POS and ENERMY_SIZE both hold four entries, as does ENERMY_COUNT, so code that
         /// indexes them together relies on their lengths matching.
         /// </summary>
-        public static float[] OFFECT_POS = new float[] { -1.0f, -0.6f, 0.6f, 1.0f };
+        public static float[] OFFSET_POS = new float[] { -1.0f, -0.6f, 0.6f, 1.0f };
         public static float[] ENERMY_SIZE = new float[] { 0.2f, 0.6f, 0.9f, 1.5f };
         public const int FLY_GIFT_COST = 30;
         /// <summary>
-        /// Seconds after FlyGiftTrigger during which the reward rate is FYL_GIFT_RATE (5) instead
+        /// Seconds after FlyGiftTrigger during which the reward rate is FLY_GIFT_RATE (5) instead
         /// of 1.
         /// </summary>
-        public const int FYL_GIFT_TIME = 60;
-        public const int FYL_GIFT_RATE = 5;
+        public const int FLY_GIFT_RATE_TIME = 60;
+        public const int FLY_GIFT_RATE = 5;
         public const int REWARD_DIAMOND = 5;
         public const int SPEED_UP_COST = 10;
         public const int AUTOMERGE_COST = 10;

@@ -82,7 +82,7 @@ namespace SydaTia.Game
 				m_TrailPar[i].gameObject.SetActive(enermyId == i);
 			}
 
-			m_NeedReSpwan = needReSpawn;
+			m_NeedReSpawn = needReSpawn;
 			m_InitHp = hp;
 			m_IsDie = false;
 			m_EnermyId = enermyId;
@@ -241,7 +241,7 @@ namespace SydaTia.Game
 			UpdateDisplay(transform.position.y <  TMonoSingleton<GameCamMgr>.S.ScreenHeight/2 + 1);
 
 			// Crossing the death line clears every blob through the event, then restarts spawning.
-			if (transform.position.y < TSingleton<TowerMgr>.S.DiePostionY)
+			if (transform.position.y < TSingleton<TowerMgr>.S.DiePositionY)
 			{
 				TSingleton<EventSystem>.S.Send(EventID.DestoryAllEnermy);
 				TMonoSingleton<SpawnMgr>.S.StartSpawn();
@@ -302,7 +302,7 @@ namespace SydaTia.Game
 			m_ExternalForce += force;
 		}
 
-		private bool m_NeedReSpwan;
+		private bool m_NeedReSpawn;
 
 		/// <summary>
 		/// Size id 0 dies on any hit and drops coins equal to the damage; larger blobs add up
@@ -320,7 +320,7 @@ namespace SydaTia.Game
 			if(m_EnermyId == 0)
 			{
 				TMonoSingleton<EffectControl>.S.PlayEff(transform.position, $"bomb{m_EnermyId}");
-				if (m_NeedReSpwan)
+				if (m_NeedReSpawn)
 				{
 					TMonoSingleton<SpawnMgr>.S.SpawnEnemy(m_EnermyId, true);
 				}
@@ -341,7 +341,7 @@ namespace SydaTia.Game
 			if (m_InitHitHp >= m_InitHp)
 			{
 				TMonoSingleton<EffectControl>.S.PlayEff(transform.position, $"bomb{m_EnermyId}");
-				if (m_NeedReSpwan)
+				if (m_NeedReSpawn)
 				{
 					TMonoSingleton<SpawnMgr>.S.SpawnEnemy(m_EnermyId, true);
 				}

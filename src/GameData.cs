@@ -39,7 +39,7 @@ namespace  SydaTia.Game
         public List<UpgradeInfo> lstShopInfo;
         private UpgradeInfoHelper m_ShopHelper;
         private long m_SpeedUpLeftTime;
-        private BigInteger m_CurrentExpBigInter;
+        private BigInteger m_CurrentExpBigInteger;
 
         public static GameData data
         {
@@ -166,7 +166,7 @@ namespace  SydaTia.Game
             }
             m_GoldCount = new BigInteger(strCoins);
             m_PiggyCoins = new BigInteger(strPiggyCoins);
-            m_CurrentExpBigInter = new BigInteger(currentExp);
+            m_CurrentExpBigInteger = new BigInteger(currentExp);
             // This must run after fistStartTimeString is set, because GetPassDay parses it.
             CheckDailyPara();
             SpeedUpChecker();
@@ -203,7 +203,7 @@ namespace  SydaTia.Game
             SetDataDirty();
         }
 
-        public void AddDiamont(int count)
+        public void AddDiamond(int count)
         {
             diamonds += count;
             if (diamonds <= 0)
@@ -258,7 +258,7 @@ namespace  SydaTia.Game
         {
             grade += count;
             // Resets experience to zero on any grade change by subtracting the current amount.
-            AddExp(-m_CurrentExpBigInter);
+            AddExp(-m_CurrentExpBigInteger);
             TSingleton<EventSystem>.S.Send(EventID.UpdateGrade);
             if (count > 0)
             {
@@ -279,16 +279,16 @@ namespace  SydaTia.Game
 
         public void AddExp(BigInteger expCount)
         {
-            m_CurrentExpBigInter += expCount;
+            m_CurrentExpBigInteger += expCount;
             BigInteger maxExp = new BigInteger(TDGradeTable.GetData(grade).needExp);
             // Experience is capped at the grade's needExp; the event flag tells listeners the cap
             // was reached.
-            if (m_CurrentExpBigInter >= maxExp)
+            if (m_CurrentExpBigInteger >= maxExp)
             {
-                m_CurrentExpBigInter = maxExp;
+                m_CurrentExpBigInteger = maxExp;
             }
-            currentExp = m_CurrentExpBigInter.ToString();
-            TSingleton<EventSystem>.S.Send(EventID.UpdateExp, m_CurrentExpBigInter >= maxExp);
+            currentExp = m_CurrentExpBigInteger.ToString();
+            TSingleton<EventSystem>.S.Send(EventID.UpdateExp, m_CurrentExpBigInteger >= maxExp);
             SetDataDirty();
         }
 
@@ -298,20 +298,20 @@ namespace  SydaTia.Game
             SetDataDirty();
         }
 
-        public void FylGiftChecker()
+        public void FlyGiftChecker()
         {
             if (string.IsNullOrEmpty(flyGiftTime))
             {
                 m_RateReward = 1;
                 return;
             }
-            if (GameExtensions.GetSecFromTimestamps(flyGiftTime) > Define.FYL_GIFT_TIME)
+            if (GameExtensions.GetSecFromTimestamps(flyGiftTime) > Define.FLY_GIFT_RATE_TIME)
             {
                 m_RateReward = 1;
             }
             else
             {
-                m_RateReward = Define.FYL_GIFT_RATE;
+                m_RateReward = Define.FLY_GIFT_RATE;
             }
         }
 

@@ -67,7 +67,7 @@ namespace SydaTia.Game
 		/// A number as a reduced fraction, numerator and denominator, to four decimal places:
 		/// 0.3 gives "3" and "10".
 		/// </summary>
-		public static string[] dicimalToFraction(this float value)
+		public static string[] decimalToFraction(this float value)
 		{
 			decimal numerator = Math.Round((decimal)value, 4);
 			long denominator = 1;

@@ -17,11 +17,11 @@ namespace SydaTia.Game
 			SetDataDirty();
 		}
 
-		public void RegistAction(Action cutomUpdateInfo)
+		public void RegistAction(Action customUpdateInfo)
 		{
 			// Callbacks accumulate and are never removed here, so registering the same callback
 			// twice runs it twice.
-			m_UpdateInfo = m_UpdateInfo + cutomUpdateInfo;
+			m_UpdateInfo = m_UpdateInfo + customUpdateInfo;
 		}
 
 		public void UpdateInfo(int targetLevel)

@@ -53,7 +53,7 @@ namespace SydaTia.Game
             return m_PoolPlaneObj.Allocate().GetComponent<PlanePrefab>();
         }
 
-        public void RecylePrefab(PlanePrefab obj)
+        public void RecyclePrefab(PlanePrefab obj)
         {
             m_PoolPlaneObj.Recycle(obj.gameObject);
         }
@@ -158,8 +158,8 @@ namespace SydaTia.Game
                     GridType tmp_type = target.GridType;
                     GameData.data.RemoveGridInfo(move.Info);
                     GameData.data.RemoveGridInfo(target.Info);
-                    RecylePrefab(move.PlanePrefab);
-                    RecylePrefab(target.PlanePrefab);
+                    RecyclePrefab(move.PlanePrefab);
+                    RecyclePrefab(target.PlanePrefab);
                     move.SetPrefab(null);
                     target.SetPrefab(null);
                     // Both cells must be back in the empty list before AddNewPlane can find
@@ -176,7 +176,7 @@ namespace SydaTia.Game
         //删除
         public void DeletePlane(GridItem move)
         {
-            RecylePrefab(move.PlanePrefab);
+            RecyclePrefab(move.PlanePrefab);
             GameData.data.RemoveGridInfo(move.Info);
             move.SetPrefab(null);
             AddEmptyGrid(move);

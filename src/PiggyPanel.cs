@@ -54,11 +54,11 @@ namespace SydaTia.Game
             // values lose precision here.
             m_FillPercent = float.Parse(PlayerInfoMgr.playerPiggyCoins.ToString()) /
                             float.Parse(fullMaxCoins.ToString());
-            string[] dicimal = m_FillPercent.dicimalToFraction();
+            string[] fraction = m_FillPercent.decimalToFraction();
             // The ratio becomes a numerator/denominator pair so the reward stays in BigInteger:
             // 0.3 as 3/10 gives max * 3 / 10, multiplying first so the division does not truncate
             // to zero.
-            m_Reward = fullMaxCoins * int.Parse(dicimal[0]) / int.Parse(dicimal[1]);
+            m_Reward = fullMaxCoins * int.Parse(fraction[0]) / int.Parse(fraction[1]);
             m_Cost = TDGradeTable.GetData(DataClassHandler<GameData>.data.grade).piggyCost;
             m_ImgFill.fillAmount = m_FillPercent;
             m_TxtReward.text = m_Reward.BigToShortString("\n", BigIntToShortHelper.ShortType.ShortLine);

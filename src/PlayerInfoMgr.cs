@@ -68,11 +68,11 @@ namespace SydaTia.Game
                     //钻石不足
                     return false;
                 }
-                m_Data.AddDiamont(count);
+                m_Data.AddDiamond(count);
             }
             else
             {
-                m_Data.AddDiamont(count);
+                m_Data.AddDiamond(count);
             }
 
             TSingleton<EventSystem>.S.Send(EventID.OnDiamondAdd, new object[] { count > 0 });

@@ -43,7 +43,7 @@ namespace SydaTia.Game
             m_ImgPlaneIcon.SetNativeSize();
             if (m_Handler.Info.m_ItemID <= DataClassHandler<GameData>.data.maxPlaneLevel)
             {
-                float speedPercent = TDPlaneTable.GetSpeedRercent(m_Handler.Info.m_ItemID);
+                float speedPercent = TDPlaneTable.GetSpeedPercent(m_Handler.Info.m_ItemID);
                 float powerPercent = TDPlaneTable.GetPowerPercent(m_Handler.Info.m_ItemID);
                 
                 // Fill amounts are read by Image as 0..1.

@@ -9,7 +9,7 @@ namespace SydaTia.Game
     public class SpawnMgr : TMonoSingleton<SpawnMgr>
     {
         private float m_MaxPosX;
-        private float m_MaxPoxY;
+        private float m_MaxPosY;
         /// <summary>
         /// 开始生成
         /// </summary>
@@ -33,7 +33,7 @@ namespace SydaTia.Game
             // A grade change clears all current enemies before spawning the new grade's set.
             TSingleton<EventSystem>.S.Register(EventID.UpdateGrade, UpdateGrade);
             m_MaxPosX = TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2;
-            m_MaxPoxY = TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2;
+            m_MaxPosY = TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2;
         }
 
         private void UpdateGrade(int key,params object[] para)
@@ -80,7 +80,7 @@ namespace SydaTia.Game
         public Vector2 GetRandomSpawnPos()
         {
             float x = RandomHelper.Range(-m_MaxPosX * 0.7f, m_MaxPosX * 0.7f);
-            float y = m_MaxPoxY + 1f;
+            float y = m_MaxPosY + 1f;
 
             return new Vector2(x, y);
         }
@@ -103,8 +103,8 @@ namespace SydaTia.Game
                 var obj = GameObjectPoolMgr.S.Allocate("FlyCoins");
                 obj.transform.parent = GameplayMgr.S.trsRootEntity;
                 obj.transform.position = pos;
-                var tmp_x = Define.OFFECT_POS[RandomHelper.Range(0, Define.OFFECT_POS.Length)];
-                var tmp_y = Define.OFFECT_POS[RandomHelper.Range(0, Define.OFFECT_POS.Length)];
+                var tmp_x = Define.OFFSET_POS[RandomHelper.Range(0, Define.OFFSET_POS.Length)];
+                var tmp_y = Define.OFFSET_POS[RandomHelper.Range(0, Define.OFFSET_POS.Length)];
                 obj.transform.DOMove(pos + new Vector3(tmp_x,tmp_y,0), 0.8f).SetEase(Ease.OutCubic).OnComplete(() =>
                 {
                     // The target is read when this tween starts, so a target moved mid-flight is

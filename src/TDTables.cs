@@ -18,7 +18,7 @@ namespace SydaTia.Game
 		/// <summary>
 		/// Fire rate against the best level's, 0..1.
 		/// </summary>
-		public static float GetSpeedRercent(int id)
+		public static float GetSpeedPercent(int id)
 		{
 			return dataList[count - 1].hitInterval / GetData(id).hitInterval;
 		}

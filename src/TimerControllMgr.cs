@@ -11,24 +11,24 @@ namespace SydaTia.Game
         private bool m_IsShowFlyGift;
         private int m_FlyGiftCount;
 
-        private bool m_FreeBuyPlaneAvailiable;
+        private bool m_FreeBuyPlaneAvailable;
         private int m_FreeBuyCount;
 
-        private bool m_FreeLevelUpAvaliable;
+        private bool m_FreeLevelUpAvailable;
         private int m_FreeLevelUpCount;
 
-        public bool FreeLevelUpAvaliable
+        public bool FreeLevelUpAvailable
         {
-            get { return m_FreeLevelUpAvaliable; }
-            set { m_FreeLevelUpAvaliable = value; }
+            get { return m_FreeLevelUpAvailable; }
+            set { m_FreeLevelUpAvailable = value; }
         }
 
         public bool FreeBuyPlane
         {
-            get { return m_FreeBuyPlaneAvailiable; }
+            get { return m_FreeBuyPlaneAvailable; }
             // The setter also raises FreeBuyPlane. The timer path sets the field and sends the
             // event itself.
-            set { m_FreeBuyPlaneAvailiable = value; TSingleton<EventSystem>.S.Send(EventID.FreeBuyPlane); }
+            set { m_FreeBuyPlaneAvailable = value; TSingleton<EventSystem>.S.Send(EventID.FreeBuyPlane); }
         }
 
         public bool IsShowFlyGift
@@ -41,14 +41,14 @@ namespace SydaTia.Game
         /// </summary>
         public void StartTimeCheck()
         {
-            m_FreeBuyPlaneAvailiable = true;
+            m_FreeBuyPlaneAvailable = true;
             TMonoSingleton<Timer>.S.Post2Scale((count) =>
             {
                 if (!TMonoSingleton<GuideMgr>.S.IsGuideFinish(1))
                 {
                     return;
                 }
-                GameData.data.FylGiftChecker();
+                GameData.data.FlyGiftChecker();
                 GameData.data.SpeedUpChecker();
                 // Tries to drop a free box every 20th count. It is skipped if no empty Spwan cell
                 // exists.
@@ -71,19 +71,19 @@ namespace SydaTia.Game
                 }
 
                 //免费购买飞机出现检测
-                if (!m_FreeBuyPlaneAvailiable)
+                if (!m_FreeBuyPlaneAvailable)
                 {
                     m_FreeBuyCount++;
                     if (m_FreeBuyCount >= 60)
                     {
                         m_FreeBuyCount -= 60;
-                        m_FreeBuyPlaneAvailiable = true;
+                        m_FreeBuyPlaneAvailable = true;
                         TSingleton<EventSystem>.S.Send(EventID.FreeBuyPlane);
                     }
                 }
 
                 //免费升级检测
-                if (!m_FreeLevelUpAvaliable)
+                if (!m_FreeLevelUpAvailable)
                 {
                     m_FreeLevelUpCount++;
                     // Strictly greater, so the first level-up takes 61 counts. The leftover 1
@@ -91,7 +91,7 @@ namespace SydaTia.Game
                     if (m_FreeLevelUpCount > 60)
                     {
                         m_FreeLevelUpCount -= 60;
-                        m_FreeLevelUpAvaliable = true;
+                        m_FreeLevelUpAvailable = true;
                     }
                 }
 

@@ -93,7 +93,7 @@ namespace SydaTia.Game
 
 				// The power rate goes through a numerator and denominator because BigInteger
 				// damage can only be scaled by whole numbers.
-				var fraction = GameExtensions.dicimalToFraction(TSingleton<TowerMgr>.S.PowerRate);
+				var fraction = GameExtensions.decimalToFraction(TSingleton<TowerMgr>.S.PowerRate);
 				TMonoSingleton<SpawnMgr>.S.CreateBullect(m_CurrentDmg * int.Parse(fraction[0]) / int.Parse(fraction[1]), transform.position, m_ClosestEnermy, zAngle, m_Info.level);
 				TMonoSingleton<AudioMgr>.S.PlaySound("shoot");
 			}

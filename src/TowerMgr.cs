@@ -6,10 +6,10 @@ namespace SydaTia.Game
 {
     public class TowerMgr : TSingleton<TowerMgr>
     {
-        private float m_DiePosionY;
+        private float m_DiePositionY;
 
         UpgradeHandler m_TowerPriceHandler;
-        UpgradeHandler m_TowerPowerHander;
+        UpgradeHandler m_TowerPowerHandler;
 
         Dictionary<int, TowerBase> m_DicTower = new Dictionary<int, TowerBase>();
 
@@ -32,10 +32,10 @@ namespace SydaTia.Game
             }
         }
 
-        public float DiePostionY
+        public float DiePositionY
         {
-            get { return m_DiePosionY; }
-            set { m_DiePosionY = value; }
+            get { return m_DiePositionY; }
+            set { m_DiePositionY = value; }
         }
 
         public void Init()
@@ -43,10 +43,10 @@ namespace SydaTia.Game
             // Handlers are subscribed, then applied once, so the rates are valid before any change
             // event.
             m_TowerPriceHandler = GameData.data.GetShopHandlerByKey(ShopSpecialType.discount.GetEnumName());
-            m_TowerPowerHander = GameData.data.GetShopHandlerByKey(ShopSpecialType.strengh.GetEnumName());
+            m_TowerPowerHandler = GameData.data.GetShopHandlerByKey(ShopSpecialType.strengh.GetEnumName());
 
             m_TowerPriceHandler.On_ActionUpdateValue += UpdatePrice;
-            m_TowerPowerHander.On_ActionUpdateValue += UpdatePower;
+            m_TowerPowerHandler.On_ActionUpdateValue += UpdatePower;
 
             UpdatePrice();
             UpdatePower();
@@ -62,7 +62,7 @@ namespace SydaTia.Game
         void UpdatePower()
         {
             // A strength Value of 0.2 gives a power rate of 1.2.
-            m_PowerRate = 1 + m_TowerPowerHander.Value;
+            m_PowerRate = 1 + m_TowerPowerHandler.Value;
         }
 
         public void InitTower(int id, Vector3 pos)
@@ -72,7 +72,7 @@ namespace SydaTia.Game
             obj.transform.parent = GameplayMgr.S.trsRootEntity;
             obj.transform.position = pos;
             // With several towers, the last one initialised sets the death line.
-            m_DiePosionY = pos.y;
+            m_DiePositionY = pos.y;
             // A duplicate tower id throws.
             m_DicTower.Add(id, tower);
         }

@@ -134,7 +134,7 @@ namespace SydaTia.Game
 			m_Price = "0";
 		}
 
-		public virtual bool CheckBtnAvailiable()
+		public virtual bool CheckBtnAvailable()
 		{
 			return true;
 		}

@@ -17,7 +17,7 @@ namespace SydaTia.Game
         /// draw is compared against them. Returns 0 when nothing matches. Duplicate ids throw on
         /// Add.
         /// </summary>
-        public int GetRandamRewardId()
+        public int GetRandomRewardId()
         {
             int random_sum = 0;
             m_DicRandomWheel.Clear();

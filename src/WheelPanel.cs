@@ -32,7 +32,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            TDWheel data = TDWheelTable.GetData(WheelMgr.S.GetRandamRewardId());
+            TDWheel data = TDWheelTable.GetData(WheelMgr.S.GetRandomRewardId());
             GameExtensions.CreateHandler<IBaseHandler>(data.handler).handler(data.amount);
         }
 

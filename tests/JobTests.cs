@@ -405,7 +405,7 @@ namespace SydaTia.Tests
 			PlayerInfoMgr.AddCoins(1000000);
 			for (int i = 0; i < 300 && !IsOpen("FreeLevelUpPanel"); i++)
 			{
-				TimerControllMgr.S.FreeLevelUpAvaliable = true;
+				TimerControllMgr.S.FreeLevelUpAvailable = true;
 				Click(BUY);
 				if (!IsOpen("FreeLevelUpPanel"))
 				{

@@ -270,7 +270,7 @@ namespace SydaTia.Tests
 			var counts = TDWheelTable.dataList.ToDictionary(r => r.id, r => 0);
 			for (int i = 0; i < 4000; i++)
 			{
-				counts[WheelMgr.S.GetRandamRewardId()]++;
+				counts[WheelMgr.S.GetRandomRewardId()]++;
 			}
 			int total = TDWheelTable.dataList.Sum(r => r.weight);
 			foreach (var row in TDWheelTable.dataList)
