@@ -111,7 +111,7 @@ namespace SydaTia.Game
 			// prefabs from it for grids that hold saved planes.
 			MergeMgr.S.InitPlanePool(m_PlanePrefab.gameObject);
 			
-			GetLstGridSpawnItems();
+			InitGridItems();
 			
 			// Fly targets are converted from UI to gameplay camera space so spawned coins and
 			// piggy rewards fly toward these icons.
@@ -130,7 +130,7 @@ namespace SydaTia.Game
         /// Gives each grid a global id: spawn grids take 0..n-1 and shoot grids continue from n.
         /// With 12 spawn grids, the third shoot grid gets id 14.
         /// </summary>
-        private void GetLstGridSpawnItems()
+        private void InitGridItems()
         {
 	        GridItem[] grids = null;
 	        int spawnCount = 0;
