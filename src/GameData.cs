@@ -31,7 +31,7 @@ namespace  SydaTia.Game
         public string speedUpTimeStamp;
         public int dailyDiamond;
         public int passDay = -1;
-        public int wheelDailyCount = 3;
+        public int wheelDailyCount = Define.FREE_WHEEL_COUNT;
         public SignData signData;
         public List<GridInfo> gridInfo;
         public List<UpgradeInfo> lstTowerPriceInfo;

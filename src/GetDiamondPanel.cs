@@ -29,7 +29,7 @@ namespace SydaTia.Game
             // restart keeps the use.
             GameExtensions.PlayAd("GetDiamondPanel", ()=>
             {
-                PlayerInfoMgr.AddDiamond(5);
+                PlayerInfoMgr.AddDiamond(Define.REWARD_DIAMOND);
                 DataClassHandler<GameData>.data.dailyDiamond--;
                 DataClassHandler<GameData>.Save(false);
 
@@ -41,7 +41,7 @@ namespace SydaTia.Game
 		{
 			base.OnPanelOpen(args);
 
-            m_TxtReward.text = string.Format("+{0}", 5);
+            m_TxtReward.text = string.Format("+{0}", Define.REWARD_DIAMOND);
 
             UpdateBtnDes();
 		}
@@ -49,7 +49,7 @@ namespace SydaTia.Game
         private void UpdateBtnDes()
         {
 			// Shown as remaining out of 2; the button is disabled at zero.
-			m_BtnDes.text = $"{DataClassHandler<GameData>.data.dailyDiamond}/2";
+			m_BtnDes.text = $"{DataClassHandler<GameData>.data.dailyDiamond}/{Define.DAILY_DIAMOND_COUNT}";
             m_BtnAd.interactable = DataClassHandler<GameData>.data.dailyDiamond > 0;
         }
 		

@@ -297,8 +297,8 @@ namespace SydaTia.Game
             BigInteger dmg = 0;
             for (int i = 0; i < lstInfo.Count; i++)
             {
-                // Entries with type 0 add no damage.
-                if (lstInfo[i].type == 0)
+                // Planes in the spawn grid add no damage.
+                if (lstInfo[i].type == (int)GridType.Spwan)
                 {
                     continue;
                 }

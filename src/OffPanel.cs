@@ -36,7 +36,7 @@ namespace SydaTia.Game
         {
             // The tripled reward is granted only when AddDiamond(-5) reports success; otherwise
             // the panel stays open.
-            if (PlayerInfoMgr.AddDiamond(-5))
+            if (PlayerInfoMgr.AddDiamond(-Define.OFF_COST_DIAMOND))
             {
                 GetReward(3);
             }
@@ -51,8 +51,8 @@ namespace SydaTia.Game
         {
             base.OnPanelOpen(args);
             string saveTimestamps = args[0].ToString();
-            m_TxtCostDiamond.text = 5.ToString();
-            m_BtnCollect.interactable = PlayerInfoMgr.playerDiamond >= 5;
+            m_TxtCostDiamond.text = Define.OFF_COST_DIAMOND.ToString();
+            m_BtnCollect.interactable = PlayerInfoMgr.playerDiamond >= Define.OFF_COST_DIAMOND;
             // Seconds since the timestamp passed in args[0], capped at 5 hours (18000 s).
             long offTime = saveTimestamps.GetSecFromTimestamps();
             if (offTime >= 60 * 60 * 5)

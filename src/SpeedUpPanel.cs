@@ -27,7 +27,7 @@ namespace SydaTia.Game
         /// </summary>
         void ClickGetSpeed(bool isFree = false)
         {
-            if (isFree || PlayerInfoMgr.AddDiamond(-10))
+            if (isFree || PlayerInfoMgr.AddDiamond(-Define.SPEED_UP_COST))
             {
                 DataClassHandler<GameData>.data.AddSpeedUpTime();
             }
@@ -47,7 +47,7 @@ namespace SydaTia.Game
             this.RegisterEvent<EventID>(EventID.UpdateSpeedUpTime, UpdateSpeedUpTime);
             UpdateSpeedUpTime(0);
             // Matches the 10 diamonds charged in ClickGetSpeed.
-            m_TxtCost.text = 10.ToString();
+            m_TxtCost.text = Define.SPEED_UP_COST.ToString();
         }
 
         public void UpdateSpeedUpTime(int key, params object[] para)
@@ -62,7 +62,7 @@ namespace SydaTia.Game
         {
             // Both buttons unlock only when 1650 s or less remain, i.e. at least 150 s below the
             // 30-minute full bar.
-            bool isCan = DataClassHandler<GameData>.data.GetSpeedUpLeftTime() <= 30 * 60 - 150;
+            bool isCan = DataClassHandler<GameData>.data.GetSpeedUpLeftTime() <= 30 * 60 - Define.SPEED_UP_TIME;
             m_BtnAd.interactable = isCan;
             m_BtnCost.interactable = isCan;
         }

@@ -52,7 +52,7 @@ namespace SydaTia.Game
                 GameData.data.SpeedUpChecker();
                 // Tries to drop a free box every 20th count. It is skipped if no empty Spwan cell
                 // exists.
-                if (count % 20 == 0)
+                if (count % Define.FREE_BOX_TIME == 0)
                 {
                     CreateFreeBox();
                 }
@@ -62,10 +62,10 @@ namespace SydaTia.Game
                     m_FlyGiftCount++;
                     // Counts only while the gift is hidden. After 90 counts it is shown and the
                     // counter returns to 0.
-                    if (m_FlyGiftCount % 90 == 0)
+                    if (m_FlyGiftCount % Define.FLY_GIFT_TIME == 0)
                     {
                         m_IsShowFlyGift = true;
-                        m_FlyGiftCount = m_FlyGiftCount - 90;
+                        m_FlyGiftCount = m_FlyGiftCount - Define.FLY_GIFT_TIME;
                         TSingleton<EventSystem>.S.Send(EventID.ShowFlyGift);
                     }
                 }
