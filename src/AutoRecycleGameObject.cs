@@ -53,7 +53,7 @@ namespace SydaTia.Game
 		{
             // During application quit the Timer singleton may already be gone, so cancelling is
             // skipped.
-            if (Qarth.MonoSingleton.isApplicationQuit)
+            if (MonoSingleton.isApplicationQuit)
             {
                 return;
             }

@@ -87,7 +87,7 @@ namespace SydaTia.Game
 			m_IsDie = false;
 			m_EnermyId = enermyId;
 
-			renderer.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.LoadSync($"xueguai") as Sprite;
+			renderer.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.LoadSync("xueguai") as Sprite;
 			m_InitHitHp = 0;
 			m_ColliderEnermy = new List<EnermyBase>();
 			m_SpeedMultiplier = 1;
@@ -270,10 +270,7 @@ namespace SydaTia.Game
 				{
 					Vector3 pos = enermy.transform.position;
 					pos.y = Mathf.Max(transform.position.y + 1, pos.y);
-					float y = pos.y;
-					float y0 = y - transform.position.y;
-					float x = pos.x;
-					float angle = Mathf.Atan2(y0, x - transform.position.x);
+					float angle = Mathf.Atan2(pos.y - transform.position.y, pos.x - transform.position.x);
 					enermy.AddForce(new Vector3(Mathf.Cos(angle) * 0.15f,
 							Mathf.Sin(angle) * 0.15f,
 							0));
@@ -328,7 +325,7 @@ namespace SydaTia.Game
 
 				RepulseOtherEnemies();
 
-				m_ColliderEnermy = new System.Collections.Generic.List<EnermyBase>();
+				m_ColliderEnermy = new List<EnermyBase>();
 				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
 
 				// Set after recycling, so a second hit in the same frame is ignored.
@@ -354,7 +351,7 @@ namespace SydaTia.Game
 
 				RepulseOtherEnemies();
 
-				m_ColliderEnermy = new System.Collections.Generic.List<EnermyBase>();
+				m_ColliderEnermy = new List<EnermyBase>();
 				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
 
 				m_IsDie = true;

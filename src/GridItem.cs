@@ -194,14 +194,9 @@ namespace SydaTia.Game
 					}
 					else
 					{
-						var gridTarget = eventData.pointerEnter.GetComponent<GridItem>();
+						MergeMgr.S.Merge(this, grid);
 
-						if (gridTarget != null)
-						{
-							MergeMgr.S.Merge(this, gridTarget);
-
-							eventData.selectedObject = null;
-						}
+						eventData.selectedObject = null;
 					}
 				}
 			}

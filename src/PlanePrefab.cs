@@ -75,7 +75,7 @@ namespace SydaTia.Game
         {
 			// Only planes in shoot slots turn; para holds the plane id and then the rotation in
 			// degrees.
-			if ((int)m_Info.type != (int)GridType.Shoot)
+			if (m_Info.type != (int)GridType.Shoot)
 				return;
 			var planeId = int.Parse(para[0].ToString());
 			var rotation = float.Parse(para[1].ToString());

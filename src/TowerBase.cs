@@ -69,7 +69,6 @@ namespace SydaTia.Game
 					continue;
 				}
 
-				Vector3 targetPos = enermy.transform.position;
 				float sqrDistance = (enermy.transform.position - transform.position).sqrMagnitude;
 				if (sqrDistance < shortestDistance)
 				{
