@@ -10,7 +10,7 @@ using Xunit;
 namespace SydaTia.Tests
 {
 	/// <summary>
-	/// The rules, branches and error paths that the jobs rest on.
+	/// The rules, branches and error paths that the features rest on.
 	/// </summary>
 	public class RuleTests : GameTest
 	{

@@ -10,9 +10,9 @@ using Xunit;
 namespace SydaTia.Tests
 {
 	/// <summary>
-	/// One short test for each job of the game, run from the start.
+	/// One short test for each feature of the game, run from the start.
 	/// </summary>
-	public class JobTests : GameTest
+	public class FeatureTests : GameTest
 	{
 		private const string BUY = "GamingPanel/m_BtnBuyPlane/btnAction";
 
